@@ -53,8 +53,8 @@ public class FailView : MonoBehaviour {
             m_timeImg.fillAmount = 0;
             m_timeImg.DOFillAmount(1f, 5f);
             Sequence mySequence = DOTween.Sequence();
-            // The countdown shows 4 down to 0, one digit a second, so the label should start at 5
-            // to read as five seconds.
+            // The countdown starts at 5 and shows 4 down to 0, one digit a second.
+            m_timeNum.text = "5";
             DG.Tweening.Sequence sequence = mySequence.Append(m_timeNum.DOText("4", 1f));
             sequence = sequence.Append(m_timeNum.DOText("3", 1f));
             sequence = sequence.Append(m_timeNum.DOText("2", 1f));

@@ -96,6 +96,8 @@ public class MainGameView : MonoBehaviour
     {
         MainMenuView.m_isFirst = false;
         m_isEnd = false;
+        // Set before the first round runs, which reads it.
+        m_gameMod = mod;
         // Always passes 1 here, whatever mod is.
         Util.Singleton<GameManager>.Instance.startGame(1);
         if (mod == 1)
@@ -116,8 +118,6 @@ public class MainGameView : MonoBehaviour
             m_tzBg.gameObject.SetActive(true);
             m_missBg.gameObject.SetActive(false);
         }
-
-        m_gameMod = mod;
 
         if (m_gameMod == 1)
         {
@@ -294,8 +294,7 @@ public class MainGameView : MonoBehaviour
         }
         else
         {
-            // Length - 1 means the last entry of m_trapGroupRandId is never drawn here.
-            int tmpInd = (int)(Random.value * (AppConst.m_trapGroupRandId.Length - 1));
+            int tmpInd = (int)(Random.value * AppConst.m_trapGroupRandId.Length);
             if (tmpInd == m_trapInd)
             {
                 tmpInd -= 1;
