@@ -101,7 +101,7 @@ public static class Example
                     Input.m_keys.Add(KeyCode.Escape);
                     Engine.run(0);
                     Input.m_keys.Clear();
-                    return;
+                    break;
                 case "wait":
                     Engine.run(number(words[1]));
                     return;

@@ -396,7 +396,7 @@ public class MainGameView : MonoBehaviour
             m_rEndTImeTxt.text = (m_rEndImg.fillAmount * 10).ToString("F1") + "s";
         }
 
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             clickBack();
         }

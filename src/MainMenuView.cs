@@ -80,7 +80,7 @@ public class MainMenuView : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKey(KeyCode.Escape))
+        if (Input.GetKeyDown(KeyCode.Escape))
         {
             ControlsBase<AndroidControl>.Instance.CallAndroidFunc("doback", string.Empty, () =>
                 {

@@ -278,6 +278,7 @@ namespace UnityEngine
             DG.Tweening.DOTween.s_tweens.Clear();
             Time.timeScale = 1;
             Input.m_keys.Clear();
+            Input.s_heldBefore.Clear();
             PlayerPrefs.s_values = null;
         }
 
@@ -350,6 +351,8 @@ namespace UnityEngine
 
             s_destroying.Clear();
             s_invokes.RemoveAll(i => !s_roots.Contains(root(i.m_target.transform)));
+            Input.s_heldBefore.Clear();
+            Input.s_heldBefore.UnionWith(Input.m_keys);
         }
     }
 
@@ -363,12 +366,13 @@ namespace UnityEngine
         Escape = 27
     }
 
-    /// <summary>The host sets the touch point and the keys held.</summary>
+    /// <summary>The host sets the touch point and the keys held; a key is down on the first frame it is held.</summary>
     public static class Input
     {
         public static Vector3 mousePosition;
         public static readonly HashSet<KeyCode> m_keys = new HashSet<KeyCode>();
-        public static bool GetKey(KeyCode key) => m_keys.Contains(key);
+        internal static readonly HashSet<KeyCode> s_heldBefore = new HashSet<KeyCode>();
+        public static bool GetKeyDown(KeyCode key) => m_keys.Contains(key) && !s_heldBefore.Contains(key);
     }
 
     public static class Screen

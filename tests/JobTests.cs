@@ -205,13 +205,22 @@ public class JobTests : Play
     public void EscapeReturnsToTheMenuAndOnTheMenuAsksAndroidToGoBack()
     {
         play("click MainMenuView clickStartMissGame", "touch 540 960");
-        string played = play("key escape");
+        // Escape held for a while acts once a press: in the game it goes back to the menu alone.
+        string played = holdEscape();
         Assert.Contains("music bgm", played);
         Assert.DoesNotContain("android", played);
         Assert.True(Example.m_menu.gameObject.activeSelf);
         Assert.False(game.gameObject.activeSelf);
         Assert.Equal(0, game.m_trapBg.childCount + game.m_ballBg.childCount);
-        Assert.Contains("android doback", play("key escape"));
+        Assert.Single(Regex.Matches(holdEscape(), "android doback"));
+    }
+
+    private string holdEscape()
+    {
+        Input.m_keys.Add(KeyCode.Escape);
+        string played = play("wait 0.2");
+        Input.m_keys.Clear();
+        return played + play("wait 0");
     }
 
     [Fact]
