@@ -186,7 +186,7 @@ public class MainGameView : MonoBehaviour
 
             Util.Singleton<GameManager>.Instance.OnPause();
         }
-        else
+        else if (!isWin)
         {
             m_FailView.gameObject.SetActive(true);
         }

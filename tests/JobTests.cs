@@ -60,6 +60,9 @@ public class JobTests : Play
         Assert.Contains("WinView", won);
         Assert.Equal(6, Regex.Matches(won, @"missValImg\d \[game_gk_03\]").Count);
         Assert.Contains("missInd=2", prefs);
+        // A second win while the win panel shows brings no fail screen.
+        game.endGameView(true);
+        Assert.DoesNotContain("FailView", show());
         string next = play("click WinView clickNext", "show");
         Assert.Contains("missSTxt \"2\"", next);
         Assert.Contains("missValImg1 [game_gk_04]", next);
