@@ -77,6 +77,11 @@ public class FailView : MonoBehaviour {
         m_saveBtn.gameObject.SetActive(false);
         m_closeBtn.gameObject.SetActive(true);
     }
+    // Hidden before its end comes (the last ball cleared the round, or the game was won), the panel
+    // drops its pending end; showView starts it again.
+    void OnDisable () {
+        CancelInvoke();
+    }
     private void showEnd()
     {
         

@@ -103,6 +103,10 @@ public class JobTests : Play
         shoot(7);
         Assert.True(game.m_FailView.gameObject.activeSelf);
         Assert.Equal("", shoot(1));
+        // The last ball still clears the round: the fail screen goes, and its end never comes.
+        clearRound();
+        Assert.False(game.m_FailView.gameObject.activeSelf);
+        Assert.DoesNotContain("sound fail", play("wait 5"));
     }
 
     [Fact]
