@@ -106,7 +106,7 @@ public class BallView : MonoBehaviour
                 {
                     if (body != null)
                     {
-                        ((Component)body.transform).gameObject.SetActive(true);
+                        body.transform.gameObject.SetActive(true);
                         // The pieces start where the hidden bar was, so they appear to burst out
                         // of it.
                         body.transform.localPosition = trapObj.transform.localPosition;
@@ -167,7 +167,7 @@ public class BallView : MonoBehaviour
                         rig.AddExplosionForce(3000f, transform.position, 40f);
                     }
                 }
-                ((Component)bumpObj.transform).gameObject.SetActive(false);
+                bumpObj.transform.gameObject.SetActive(false);
                 break;
         }
     }
