@@ -55,11 +55,11 @@ public class FailView : MonoBehaviour {
             Sequence mySequence = DOTween.Sequence();
             // The countdown starts at 5 and shows 4 down to 0, one digit a second.
             m_timeNum.text = "5";
-            DG.Tweening.Sequence sequence = mySequence.Append(m_timeNum.DOText("4", 1f));
-            sequence = sequence.Append(m_timeNum.DOText("3", 1f));
-            sequence = sequence.Append(m_timeNum.DOText("2", 1f));
-            sequence = sequence.Append(m_timeNum.DOText("1", 1f));
-            sequence = sequence.Append(m_timeNum.DOText("0", 1f));
+            mySequence.Append(m_timeNum.DOText("4", 1f));
+            mySequence.Append(m_timeNum.DOText("3", 1f));
+            mySequence.Append(m_timeNum.DOText("2", 1f));
+            mySequence.Append(m_timeNum.DOText("1", 1f));
+            mySequence.Append(m_timeNum.DOText("0", 1f));
         }
         AudioManager.PlayEffectAudio("fail", false, false);
         // Mode 1 shows the mission index; every other mode shows the round index.
