@@ -86,7 +86,7 @@ public class MainGameView : MonoBehaviour
         m_isREndBall = false;
         m_isREndBalling = false;
         m_rEndImg.gameObject.SetActive(false);
-        for (int i = 0; i < 6; i++)
+        for (int i = 0; i < m_misRoundMax; i++)
         {
             m_missValImgs[i].gameObject.SetActive(false);
         }
@@ -174,7 +174,7 @@ public class MainGameView : MonoBehaviour
                 Util.Singleton<GameManager>.Instance.m_UserInfo.m_missInd++;
                 m_WinView.gameObject.SetActive(true);
                 m_WinView.showEf();
-                for (int i = 0; i < 6; i++)
+                for (int i = 0; i < m_misRoundMax; i++)
                 {
                     m_missValImgs[i].gameObject.SetActive(true);
                     m_missValImgs[i].sprite = ResourcesLoad.Load<Sprite>("Texture/Ui/Game/game_gk_03");
@@ -210,7 +210,7 @@ public class MainGameView : MonoBehaviour
             {
                 // Index 6 would overrun m_missValImgs, hence the bound on the next line.
                 m_missValImgs[(m_misRoundInd - 1)].sprite = ResourcesLoad.Load<Sprite>("Texture/Ui/Game/game_gk_03");
-                if (m_misRoundInd < 6)
+                if (m_misRoundInd < m_misRoundMax)
                 {
                     m_missValImgs[m_misRoundInd].gameObject.SetActive(true);
                     m_missValImgs[m_misRoundInd].sprite = ResourcesLoad.Load<Sprite>("Texture/Ui/Game/game_gk_04");
